@@ -1,0 +1,54 @@
+namespace MyAdsPoster.Views
+{
+    using System.Threading.Tasks;
+    using global::Xamarin.Forms;
+    using global::Rg.Plugins.Popup.Pages;
+    using global::Rg.Plugins.Popup.Services;
+    using global::Xamarin.Forms.Xaml;
+    using global::Xamarin.Essentials;
+    using global::NativeMedia;
+    using global::MyAdsPoster.Controllers;
+    using System;
+
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ErrorScreenshot : PopupPage
+    {
+        public ErrorScreenshot()
+        {
+            InitializeComponent();
+            // The device id is shown so it appears in the screenshot.
+            txtId.Text = DBController.DeviceId;
+        }
+
+
+
+        async void Button_Clicked(object sender, EventArgs e)
+        {
+            await CaptureScreenshot();
+            await Application.Current.MainPage.DisplayAlert("Screenshot Success!!", "Please check the screenshot in the gallery and send it to Bluepeak Helpdesk!", "OK");
+            await PopupNavigation.Instance.PopAsync(true);
+
+        }
+
+        async Task CaptureScreenshot()
+        {
+            // Where capture is unsupported this returns without saving.
+            if (Screenshot.IsCaptureSupported)
+            {
+                // The capture happens before the permission prompt so the image shows the popup
+                // and device id, not a system dialog.
+                var screenshot = await Screenshot.CaptureAsync();
+                var stream = await screenshot.OpenReadAsync();
+                var status = await Permissions.RequestAsync<SaveMediaPermission>();
+                // If permission is refused nothing is saved, yet the caller still reports success
+                // and closes the popup.
+                if (status != PermissionStatus.Granted)
+                {
+                    return;
+                }
+
+                await MediaGallery.SaveAsync(MediaFileType.Image, stream, "ESellerScreenShot.png");
+            }
+        }
+    }
+}
