@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Plugin.LatestVersion;
 using Xamarin.Essentials;
 using System.Net;
-using Plugin.LatestVersionStore;
 using Rg.Plugins.Popup.Services;
 
 namespace MyAdsPoster.ViewModels

@@ -1,10 +1,4 @@
-using MyAdsPoster.Helpers;
-using MyAdsPoster.Models.Commands;
 using System;
-using Rg.Plugins.Popup.Extensions;
-using MyAdsPoster.Views.BottomSheets;
-using MyAdsPoster.Popups;
-using MyAdsPoster.Services;
 using Rg.Plugins.Popup.Services;
 using Plugin.SimpleAudioPlayer;
 using Xamarin.Forms;

@@ -1,6 +1,6 @@
 using System;
 using MyAdsPoster.Controllers;
-using Plugin.LatestVersionStore;
+using Plugin.LatestVersion;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
