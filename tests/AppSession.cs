@@ -40,6 +40,14 @@ namespace MyAdsPoster.Tests
             DBController.DeviceId = null;
             Market = Market.Start("http://127.0.0.1:0");
             DBController.Host = Market.Address;
+            Restart();
+        }
+
+        /// <summary>
+        /// Starts the app again on this phone, as after closing it.
+        /// </summary>
+        public void Restart()
+        {
             Android.App.ActivityThread.Launch(typeof(MainActivity).Assembly);
             WaitFor("[page] Login");
         }
@@ -111,9 +119,28 @@ namespace MyAdsPoster.Tests
             return Visible(row).OfType<T>().First();
         }
 
-        public void Click(string text) => ((IButtonController)Find<Button>(b => b.Text == text)).SendClicked();
+        /// <summary>
+        /// A person's touch arrives on the phone's main thread.
+        /// </summary>
+        public static void OnMain(Action touch) => Xamarin.Forms.Platform.Android.MainLooper.Invoke(touch);
 
-        public static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        public void Click(string text)
+        {
+            var button = Find<Button>(b => b.Text == text);
+            WaitUntil(() => button.IsEnabled);
+            OnMain(() => ((IButtonController)button).SendClicked());
+        }
+
+        /// <summary>
+        /// Types into the entry with that placeholder, or else the one beside that label.
+        /// </summary>
+        public void Type(string placeholderOrLabel, string text)
+        {
+            var entry = Visible(Current).OfType<Entry>().FirstOrDefault(e => e.Placeholder == placeholderOrLabel) ?? Beside<Entry>(placeholderOrLabel);
+            OnMain(() => entry.Text = text);
+        }
+
+        public static void Tap(View view) => OnMain(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
 
         public void Tap(string text) =>
             Tap(Visible(Current).OfType<View>().First(v => v.GestureRecognizers.Count > 0 && Visible(v).OfType<Label>().Any(l => l.Text == text || l.FormattedText?.ToString().Contains(text) == true)));
@@ -122,7 +149,7 @@ namespace MyAdsPoster.Tests
         {
             var picker = Beside<Picker>(label);
             WaitUntil(() => picker.Items.Contains(choice));
-            picker.SelectedIndex = picker.Items.IndexOf(choice);
+            OnMain(() => picker.SelectedIndex = picker.Items.IndexOf(choice));
         }
 
         /// <summary>
@@ -169,8 +196,8 @@ namespace MyAdsPoster.Tests
         public void LogIn(string phone, string password)
         {
             WaitForPage<Views.Login>();
-            Find<Entry>(e => e.Placeholder == "Enter Phone Number").Text = phone;
-            Find<Entry>(e => e.Placeholder == "Password").Text = password;
+            Type("Enter Phone Number", phone);
+            Type("Password", password);
             Click("Login");
         }
 

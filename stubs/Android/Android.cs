@@ -101,16 +101,20 @@ namespace Android.App
 
     /// <summary>
     /// What the phone does when its app is tapped: creates the activity marked MainLauncher and
-    /// starts it.
+    /// starts it, on the main thread.
     /// </summary>
     public static class ActivityThread
     {
         public static Activity Launch(Assembly head)
         {
             Type main = head.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            var activity = (Activity)Activator.CreateInstance(main);
-            activity.Create(null);
-            activity.Start();
+            Activity activity = null;
+            Xamarin.Forms.Platform.Android.MainLooper.Invoke(() =>
+            {
+                activity = (Activity)Activator.CreateInstance(main);
+                activity.Create(null);
+                activity.Start();
+            });
             return activity;
         }
     }

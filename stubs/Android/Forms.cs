@@ -164,17 +164,26 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// The phone's main thread: a queue of work run in order on one thread.
+    /// The phone's main thread: a queue of work run in order on one thread, whose
+    /// SynchronizationContext brings the app's awaits back to it, as on a phone.
     /// </summary>
-    static class MainLooper
+    public static class MainLooper
     {
         static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         static readonly Thread thread = StartThread();
+
+        class LooperContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
+        }
 
         static Thread StartThread()
         {
             var looper = new Thread(() =>
             {
+                SynchronizationContext.SetSynchronizationContext(new LooperContext());
                 foreach (var action in queue.GetConsumingEnumerable())
                 {
                     try
@@ -194,6 +203,32 @@ namespace Xamarin.Forms.Platform.Android
         public static bool IsMainThread => Thread.CurrentThread == thread;
 
         public static void Post(Action action) => queue.Add(action);
+
+        /// <summary>
+        /// Runs the work on the main thread and waits for it, as a tap or a launch does.
+        /// </summary>
+        public static void Invoke(Action action)
+        {
+            if (IsMainThread)
+            {
+                action();
+                return;
+            }
+            var done = new TaskCompletionSource<bool>();
+            queue.Add(() =>
+            {
+                try
+                {
+                    action();
+                    done.SetResult(true);
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            });
+            done.Task.GetAwaiter().GetResult();
+        }
     }
 
     class AndroidTicker : Ticker

@@ -49,11 +49,11 @@ namespace MyAdsPoster.ViewModels
 
         DivisionObj PreviousDiv;
         /// <summary>
-        /// async void, so callers continue before the rows arrive. The list is replaced with an
-        /// empty one first so the township picker clears at once. Column 0 is the id and column 1
-        /// the name.
+        /// The division setter does not await it, so there the picker fills as the rows arrive. The
+        /// list is replaced with an empty one first so the township picker clears at once. Column 0
+        /// is the id and column 1 the name.
         /// </summary>
-        private async void GetTownShipList(DivisionObj divSelectedItem)
+        private async Task GetTownShipList(DivisionObj divSelectedItem)
         {
             TSList = new ObservableCollection<TownshipObj>();
             DataTable dtService = await DBServices.Api_DtTable(DBController.UriGetTownshipByDivision(divSelectedItem.Aid));
@@ -83,13 +83,11 @@ namespace MyAdsPoster.ViewModels
         public string ShopAddress { get { return _ShopAddress; } set { _ShopAddress = value; OnPropertyChanged("ShopAddress"); } }
         private DBServices dbs = new DBServices();
         /// <summary>
-        /// None of these loads are awaited. GetInfo reads LiKarList and DivList as they stand when
-        /// it reaches its loops, which may be before their rows have arrived.
+        /// GetInfo is not awaited; it loads the type and division lists itself before it looks for
+        /// the saved values in them.
         /// </summary>
         public EditShopInfoViewModel()
         {
-            GetLiKarList();
-            GetDivList();
             GetInfo();
             IsLoading = false;
             BtnSaveEnable = true;
@@ -122,6 +120,7 @@ namespace MyAdsPoster.ViewModels
             ShopCategory = DBController.shopdata.shop_category;
             ShopAddress = DBController.shopdata.address;
             ShopPhone = DBController.shopdata.phone;
+            await Task.WhenAll(GetLiKarList(), GetDivList());
 
             for (int i = 0; i < LiKarList.Count; i++)
             {
@@ -143,9 +142,7 @@ namespace MyAdsPoster.ViewModels
                 }
             }
             // get township
-            GetTownShipList(DivSelectedItem);
-            // This runs right after an unawaited load, so it only matches townships that have
-            // already arrived.
+            await GetTownShipList(DivSelectedItem);
             for (int i = 0; i < TSList.Count; i++)
             {
                 if (TSList[i].Aid == DBController.shopdata.township_id)
@@ -284,10 +281,9 @@ namespace MyAdsPoster.ViewModels
 
 
         /// <summary>
-        /// Column 0 is the type id and column 1 the type name. This is async void, so the
-        /// constructor doesn't wait for it.
+        /// Column 0 is the type id and column 1 the type name. GetInfo waits for it.
         /// </summary>
-        private async void GetLiKarList()
+        private async Task GetLiKarList()
         {
             LiKarList = new ObservableCollection<LiKarObj>();
             DataTable dtService = await DBServices.Api_DtTable(DBController.UriGetAllShopType);
@@ -305,7 +301,7 @@ namespace MyAdsPoster.ViewModels
         /// Column 0 is the division id and column 1 the name. The picker's preselection depends on
         /// these ids matching shopdata.division_id.
         /// </summary>
-        private async void GetDivList()
+        private async Task GetDivList()
         {
             DivList = new ObservableCollection<DivisionObj>();
             DataTable dtService = await DBServices.Api_DtTable(DBController.UriGetAllDivision);
