@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -26,6 +27,9 @@ namespace MyAdsPoster.Tests
         readonly Answers answers = new Answers();
         public readonly string Home;
 
+        /// <summary>
+        /// The app's static state starts anew, as in a new process on the phone.
+        /// </summary>
         public AppSession()
         {
             Home = Path.Combine(Path.GetTempPath(), "myadsposter-" + Guid.NewGuid().ToString("N"));
@@ -38,6 +42,14 @@ namespace MyAdsPoster.Tests
             DBController.shopdata = new Models.ShopData();
             DBController.RegKey = null;
             DBController.DeviceId = null;
+            DBController.excellentDatas = null;
+            DBController.CatgList = new ObservableCollection<Models.Catg>();
+            DBController.SubCatgList = new ObservableCollection<Models.SubCatg>();
+            DBController.ChildCatgList = new ObservableCollection<Models.ChildCatg>();
+            DBController.LiKarList = new ObservableCollection<Models.LiKarObj>();
+            DBController.ShopSubCatgList = new ObservableCollection<Models.SubCatg>();
+            DBController.ShopLiKarList = new ObservableCollection<Models.LiKarObj>();
+            DBController.DivisionList = new ObservableCollection<Models.DivisionObj>();
             Market = Market.Start("http://127.0.0.1:0");
             DBController.Host = Market.Address;
             Restart();

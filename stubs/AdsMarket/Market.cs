@@ -225,8 +225,8 @@ namespace AdsMarket
         void Fill(Item item, ItemForm form)
         {
             item.name = form.name ?? "";
-            item.price = form.price ?? "";
-            item.min_price = form.min_price ?? "";
+            item.price = Number(form.price);
+            item.min_price = Number(form.min_price);
             item.description = form.description ?? "";
             item.img = SaveImage("item", form.img);
             item.category_id = form.category_id ?? "";
@@ -236,13 +236,15 @@ namespace AdsMarket
             item.childcategory_id = form.childcategory_id ?? "";
             item.childcategory_name = NameOf("childcategory", form.childcategory_id);
             item.brand = form.brand ?? "";
-            item.discount_per = form.discount_per ?? "";
+            item.discount_per = Number(form.discount_per);
             item.type_id = form.type_id ?? "";
             item.type = NameOf("itemtype", form.type_id, "type");
             item.is_wholesale = form.type_id != null && form.type_id == (string)Seed["wholesale_type_id"] ? "1" : "0";
             item.is_approved = "0";
             item.note = "";
         }
+
+        static string Number(string value) => string.IsNullOrEmpty(value) ? "0" : value;
 
         internal object UpdateItem(string aid, ItemForm form)
         {
