@@ -107,9 +107,7 @@ namespace MyAdsPoster.Tests
             {
                 app.SeedShop(Phone, "secret1");
                 AppSession.OnMain(() => app.Find<CheckBox>().IsChecked = true);
-                app.LogIn(Phone, "secret1");
-                app.WaitForPage<Views.MainPage>();
-                AppSession.WaitUntil(() => DBController.shopdata.rkey == Phone);
+                app.LogInHome(Phone, "secret1");
 
                 app.Restart();
                 var vm = (LoginViewModel)app.WaitForPage<Views.Login>().BindingContext;
@@ -165,9 +163,8 @@ namespace MyAdsPoster.Tests
             using (var app = new AppSession())
             {
                 app.SeedShop(Phone, "secret1");
-                app.LogIn(Phone, "secret1");
-                var vm = (MainPageViewModel)app.WaitForPage<Views.MainPage>().BindingContext;
-                AppSession.WaitUntil(() => vm.ExpDate != null && DBController.shopdata.rkey == Phone);
+                var vm = (MainPageViewModel)app.LogInHome(Phone, "secret1").BindingContext;
+                AppSession.WaitUntil(() => vm.ExpDate != null);
                 Assert.Equal("Post your ads for free this month!", vm.AdsString);
                 Assert.Equal("#FF6600", vm.AdsStringColor);
                 Assert.Equal("0 / 20", vm.PackageSize);
@@ -195,9 +192,7 @@ namespace MyAdsPoster.Tests
             using (var app = new AppSession())
             {
                 app.SeedShop(Phone, "secret1");
-                app.LogIn(Phone, "secret1");
-                app.WaitForPage<Views.MainPage>();
-                AppSession.WaitUntil(() => DBController.shopdata.rkey == Phone);
+                app.LogInHome(Phone, "secret1");
                 app.Click("Settings");
                 app.WaitForPage<Views.Settings>();
 
@@ -254,14 +249,20 @@ namespace MyAdsPoster.Tests
         static void OpenAccountPage(AppSession app, string action)
         {
             app.SeedShop(Phone, "secret1");
-            app.LogIn(Phone, "secret1");
-            app.WaitForPage<Views.MainPage>();
-            AppSession.WaitUntil(() => DBController.shopdata.rkey == Phone);
+            app.LogInHome(Phone, "secret1");
             app.Click("Settings");
             app.WaitForPage<Views.Settings>();
             app.Tap(action);
             app.WaitFor("[alert] Warning! | Do you really want");
             app.Answer("y");
+        }
+
+        static void ConfirmWithCode(AppSession app, string button)
+        {
+            app.Type("Enter Phone Number", Phone);
+            app.Type("Password", "secret1");
+            app.Click(button);
+            app.Answer(app.Sms(Phone));
         }
 
         [Fact]
@@ -272,10 +273,7 @@ namespace MyAdsPoster.Tests
                 OpenAccountPage(app, "Deactivate Account");
                 app.WaitForPage<Views.Deactivate>();
                 AppSession.OnMain(() => app.Find<RadioButton>(r => (string)r.Content == "High price").IsChecked = true);
-                app.Type("Enter Phone Number", Phone);
-                app.Type("Password", "secret1");
-                app.Click("Deactivate");
-                app.Answer(app.Sms(Phone));
+                ConfirmWithCode(app, "Deactivate");
                 app.WaitFor("[alert] Warning! | Your account successfully deactivated!");
                 app.WaitForPage<Views.Login>();
                 Assert.Equal("0", app.Market.Store.Shop(Phone).is_activate);
@@ -297,10 +295,7 @@ namespace MyAdsPoster.Tests
             {
                 OpenAccountPage(app, "Delete Account");
                 app.WaitForPage<Views.DeleteAccount>();
-                app.Type("Enter Phone Number", Phone);
-                app.Type("Password", "secret1");
-                app.Click("Delete Account");
-                app.Answer(app.Sms(Phone));
+                ConfirmWithCode(app, "Delete Account");
                 app.WaitFor("[alert] Warning! | Your account successfully deleted!");
                 app.WaitForPage<Views.Login>();
                 Assert.Null(app.Market.Store.Shop(Phone));

@@ -213,6 +213,17 @@ namespace MyAdsPoster.Tests
             Click("Login");
         }
 
+        /// <summary>
+        /// Logs in and waits for the home page and the shop's data.
+        /// </summary>
+        public Views.MainPage LogInHome(string phone, string password)
+        {
+            LogIn(phone, password);
+            var home = WaitForPage<Views.MainPage>();
+            WaitUntil(() => DBController.shopdata.rkey == phone);
+            return home;
+        }
+
         class ConsoleLog : TextWriter
         {
             readonly StringBuilder text = new StringBuilder();

@@ -25,9 +25,7 @@ namespace MyAdsPoster.Tests
 
         static MyPostsViewModel OpenMyPosts(AppSession app, int items)
         {
-            app.LogIn(Phone, "secret1");
-            app.WaitForPage<Views.MainPage>();
-            AppSession.WaitUntil(() => DBController.shopdata.rkey == Phone);
+            app.LogInHome(Phone, "secret1");
             app.Click("Posts");
             var vm = (MyPostsViewModel)app.WaitForPage<Views.MyPosts>().BindingContext;
             AppSession.WaitUntil(() => vm.ItemList.Count == items && DBController.ChildCatgList.Count > 0 && DBController.LiKarList.Count > 0);
