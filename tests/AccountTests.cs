@@ -17,9 +17,7 @@ namespace MyAdsPoster.Tests
         {
             app.Tap("Create New Account");
             var vm = (RegisterViewModel)app.WaitForPage<Views.Register>().BindingContext;
-            app.AddPhoto();
-            AppSession.Tap(app.Find<Grid>(g => g.GestureRecognizers.Count > 0));
-            AppSession.WaitUntil(() => vm.ImagePath != null);
+            app.PickPhoto<Grid>(() => vm.ImagePath != null);
             app.Type("ဖုန်း", Phone);
             app.Type("Password", "secret1");
             app.Type("Confirm Password", "secret1");
@@ -216,9 +214,7 @@ namespace MyAdsPoster.Tests
                 Assert.Equal("2", edit.TsSelectedItem.Aid);
                 Assert.Equal("Shop " + Phone, app.Beside<Entry>("ဆိုင်အမည်").Text);
                 var oldLogo = edit.ImagePath;
-                app.AddPhoto();
-                AppSession.Tap(app.Find<Image>(i => i.GestureRecognizers.Count > 0));
-                AppSession.WaitUntil(() => edit.ImagePath != oldLogo);
+                app.PickPhoto<Image>(() => edit.ImagePath != oldLogo);
                 app.Type("ဆိုင်အမည်", "New Name");
                 app.Click("Save");
                 app.WaitFor("[alert] Success! | Shop Information Updated!");

@@ -182,6 +182,17 @@ namespace MyAdsPoster.Tests
         }
 
         /// <summary>
+        /// Puts a new photo into the gallery, taps the photo area (the first T that takes taps)
+        /// and waits until the page has picked it.
+        /// </summary>
+        public void PickPhoto<T>(Func<bool> picked) where T : View
+        {
+            AddPhoto();
+            Tap(Find<T>(v => v.GestureRecognizers.Count > 0));
+            WaitUntil(picked);
+        }
+
+        /// <summary>
         /// A shop that registered on this phone earlier, made through the server's own API.
         /// </summary>
         public void SeedShop(string phone, string password, string device = null)

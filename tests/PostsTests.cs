@@ -90,9 +90,7 @@ namespace MyAdsPoster.Tests
         static void FillNewPost(AppSession app, string name)
         {
             var vm = (AddAdsViewModel)app.Current.BindingContext;
-            app.AddPhoto();
-            AppSession.Tap(app.Find<Grid>(g => g.GestureRecognizers.Count > 0));
-            AppSession.WaitUntil(() => vm.ImagePath != null);
+            app.PickPhoto<Grid>(() => vm.ImagePath != null);
             app.Type("အမည်", name);
             AppSession.Tap(app.Find<BoxView>(b => b.GestureRecognizers.Count > 0));
             app.WaitForPage<Views.AddDesc>();
@@ -148,9 +146,7 @@ namespace MyAdsPoster.Tests
                     app.WaitFor("[alert] Error! | " + message);
                 };
                 refused("ပုံထည့်ပါ။");
-                app.AddPhoto();
-                AppSession.Tap(app.Find<Grid>(g => g.GestureRecognizers.Count > 0));
-                AppSession.WaitUntil(() => vm.ImagePath != null);
+                app.PickPhoto<Grid>(() => vm.ImagePath != null);
                 refused("ပစ္စည်းအမည် ဖြည့်စွက်ပါ။");
                 app.Type("အမည်", "Silk blouse");
                 AppSession.OnMain(() => vm.txtDesc = "too short");
@@ -184,9 +180,7 @@ namespace MyAdsPoster.Tests
                 Assert.Equal("", vm.ItemName);
 
                 app.Click("Quick Post");
-                app.AddPhoto();
-                AppSession.Tap(AppSession.Visible(app.Current).OfType<Grid>().First(g => g.GestureRecognizers.Count > 0));
-                AppSession.WaitUntil(() => vm.ImagePath != null);
+                app.PickPhoto<Grid>(() => vm.ImagePath != null);
                 app.Type("အမည်", "Old radio");
                 app.Tap("OK");
                 app.WaitFor("[alert] Success! | Your item \"Old radio\" is posted");
