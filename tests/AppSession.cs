@@ -94,15 +94,15 @@ namespace MyAdsPoster.Tests
             }
         }
 
-        public Page Current
+        /// <summary>
+        /// The page on top, read on the main thread, where the app pushes and pops its pages.
+        /// </summary>
+        public Page Current => Read(() =>
         {
-            get
-            {
-                var app = Application.Current;
-                var modals = app.MainPage.Navigation.ModalStack;
-                return modals.Count > 0 ? modals.Last() : ((NavigationPage)app.MainPage).CurrentPage;
-            }
-        }
+            var app = Application.Current;
+            var modals = app.MainPage.Navigation.ModalStack;
+            return modals.Count > 0 ? modals.Last() : ((NavigationPage)app.MainPage).CurrentPage;
+        });
 
         public T WaitForPage<T>() where T : Page
         {
@@ -120,7 +120,7 @@ namespace MyAdsPoster.Tests
         }
 
         public T Find<T>(Func<T, bool> match = null) where T : Element =>
-            Visible(Current).OfType<T>().First(e => match == null || match(e));
+            Read(() => Visible(Current).OfType<T>().First(e => match == null || match(e)));
 
         /// <summary>
         /// The control of type T in the same row as the label that shows the text.
@@ -128,13 +128,23 @@ namespace MyAdsPoster.Tests
         public T Beside<T>(string label) where T : Element
         {
             Element row = Find<Label>(l => l.Text == label).Parent;
-            return Visible(row).OfType<T>().First();
+            return Read(() => Visible(row).OfType<T>().First());
         }
 
         /// <summary>
         /// A person's touch arrives on the phone's main thread.
         /// </summary>
         public static void OnMain(Action touch) => Xamarin.Forms.Platform.Android.MainLooper.Invoke(touch);
+
+        /// <summary>
+        /// Reads the pages on the main thread, so that they do not change while they are read.
+        /// </summary>
+        public static T Read<T>(Func<T> read)
+        {
+            T value = default(T);
+            OnMain(() => value = read());
+            return value;
+        }
 
         public void Click(string text)
         {
@@ -148,14 +158,14 @@ namespace MyAdsPoster.Tests
         /// </summary>
         public void Type(string placeholderOrLabel, string text)
         {
-            var entry = Visible(Current).OfType<Entry>().FirstOrDefault(e => e.Placeholder == placeholderOrLabel) ?? Beside<Entry>(placeholderOrLabel);
+            var entry = Read(() => Visible(Current).OfType<Entry>().FirstOrDefault(e => e.Placeholder == placeholderOrLabel)) ?? Beside<Entry>(placeholderOrLabel);
             OnMain(() => entry.Text = text);
         }
 
         public static void Tap(View view) => OnMain(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
 
         public void Tap(string text) =>
-            Tap(Visible(Current).OfType<View>().First(v => v.GestureRecognizers.Count > 0 && Visible(v).OfType<Label>().Any(l => l.Text == text || l.FormattedText?.ToString().Contains(text) == true)));
+            Tap(Read(() => Visible(Current).OfType<View>().First(v => v.GestureRecognizers.Count > 0 && Visible(v).OfType<Label>().Any(l => l.Text == text || l.FormattedText?.ToString().Contains(text) == true))));
 
         public void Pick(string label, string choice)
         {
