@@ -252,14 +252,7 @@ namespace MyAdsPoster.Tests
 
             public override Encoding Encoding => Encoding.UTF8;
 
-            public override void Write(char value)
-            {
-                lock (text)
-                {
-                    text.Append(value);
-                    Monitor.PulseAll(text);
-                }
-            }
+            public override void Write(char value) => Write(value.ToString());
 
             public override void Write(string value)
             {
