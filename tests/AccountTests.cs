@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using MyAdsPoster.Controllers;
 using MyAdsPoster.ViewModels;
 using SkiaSharp;
@@ -36,6 +37,18 @@ namespace MyAdsPoster.Tests
             using (var app = new AppSession())
             {
                 FillRegister(app);
+                // A quick change of division and back: the late Mandalay reply adds no township.
+                var division = app.Beside<Picker>("ပြည်နယ်/တိုင်း");
+                var township = app.Beside<Picker>("မြို့နယ်");
+                AppSession.OnMain(() =>
+                {
+                    division.SelectedIndex = division.Items.IndexOf("Mandalay");
+                    division.SelectedIndex = division.Items.IndexOf("Yangon");
+                });
+                AppSession.WaitUntil(() => AppSession.Read(() => township.Items.Count) >= 2);
+                Thread.Sleep(500);
+                Assert.Equal(new[] { "Bahan", "Kamayut" }, AppSession.Read(() => township.Items.ToArray()));
+                app.Pick("မြို့နယ်", "Bahan");
                 var password = app.Beside<Entry>("Password");
                 var eye = app.Find<Label>(l => l.Text == "eye");
                 AppSession.Tap(eye);
@@ -213,6 +226,10 @@ namespace MyAdsPoster.Tests
                 Assert.Equal("1", edit.DivSelectedItem.Aid);
                 Assert.Equal("2", edit.TsSelectedItem.Aid);
                 Assert.Equal("Shop " + Phone, app.Beside<Entry>("ဆိုင်အမည်").Text);
+                app.Pick("ပြည်နယ်/တိုင်း", "Mandalay");
+                app.Pick("မြို့နယ်", "Chanayethazan");
+                app.Pick("ပြည်နယ်/တိုင်း", "Yangon");
+                app.Pick("မြို့နယ်", "Bahan");
                 var oldLogo = edit.ImagePath;
                 app.PickPhoto<Image>(() => edit.ImagePath != oldLogo);
                 app.Type("ဆိုင်အမည်", "New Name");

@@ -30,15 +30,15 @@ namespace MyAdsPoster.ViewModels
         public ObservableCollection<TownshipObj> TSList { get { return _TSList; } set { _TSList = value; OnPropertyChanged("TSList"); } }
         public LiKarObj LiKarSelectedItem { get { return _LiKarSelectedItem; } set { _LiKarSelectedItem = value; OnPropertyChanged("LiKarSelectedItem"); } }
         /// <summary>
-        /// Townships are reloaded only when the new division differs from PreviousDiv. PreviousDiv
-        /// is set only while the initial info loads, so picking that first division again later
-        /// does not reload.
+        /// Townships are reloaded only when the new division differs from PreviousDiv, which then
+        /// becomes the new division.
         /// </summary>
         public DivisionObj DivSelectedItem { get { return _DivSelectedItem; } 
             set { 
                 _DivSelectedItem = value;
                 if (_DivSelectedItem != PreviousDiv)
                 {
+                    PreviousDiv = _DivSelectedItem;
                     GetTownShipList(_DivSelectedItem);
                 }
                
@@ -50,16 +50,17 @@ namespace MyAdsPoster.ViewModels
         DivisionObj PreviousDiv;
         /// <summary>
         /// The division setter does not await it, so there the picker fills as the rows arrive. The
-        /// list is replaced with an empty one first so the township picker clears at once. Column 0
+        /// list is replaced with an empty one first so the township picker clears at once; the rows
+        /// go into that list, so a late reply for an earlier division fills no newer one. Column 0
         /// is the id and column 1 the name.
         /// </summary>
         private async Task GetTownShipList(DivisionObj divSelectedItem)
         {
-            TSList = new ObservableCollection<TownshipObj>();
+            ObservableCollection<TownshipObj> townships = TSList = new ObservableCollection<TownshipObj>();
             DataTable dtService = await DBServices.Api_DtTable(DBController.UriGetTownshipByDivision(divSelectedItem.Aid));
             foreach (DataRow workRow in dtService.Rows)
             {
-                TSList.Add(new TownshipObj
+                townships.Add(new TownshipObj
                 {
                     Aid = workRow[0].ToString(),
                     Name = workRow[1].ToString()

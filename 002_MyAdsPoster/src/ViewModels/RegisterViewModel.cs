@@ -55,11 +55,12 @@ namespace MyAdsPoster.ViewModels
         public TownshipObj TsSelectedItem { get => _TsSelectedItem; set { _TsSelectedItem = value; OnPropertyChanged("TsSelectedItem"); } }
         /// <summary>
         /// Replaces TSList before the await, so the township picker empties at once and fills as
-        /// rows arrive.
+        /// rows arrive. The rows go into that list, so a late reply for an earlier division fills
+        /// no newer one.
         /// </summary>
         private async void GetTownShipList(DivisionObj divSelectedItem)
         {
-            TSList = new ObservableCollection<TownshipObj>();
+            ObservableCollection<TownshipObj> townships = TSList = new ObservableCollection<TownshipObj>();
             DataTable dt = new DataTable();
             dt = await DBServices.Api_DtTable(DBController.UriGetTownshipByDivision(divSelectedItem.Aid));
             // Sorting the DefaultView rather than the rows gives an alphabetical township list;
@@ -67,7 +68,7 @@ namespace MyAdsPoster.ViewModels
             dt.DefaultView.Sort = "Name asc";
             foreach (DataRowView item in dt.DefaultView)
             {
-                TSList.Add(new TownshipObj()
+                townships.Add(new TownshipObj()
                 {
                     Aid = item[0].ToString(),
                     Name = item[1].ToString(),
