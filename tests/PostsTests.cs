@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Input;
 using MyAdsPoster.Controllers;
 using MyAdsPoster.Models;
@@ -204,11 +205,26 @@ namespace MyAdsPoster.Tests
                 Assert.Equal("Red shirt", vm.txtName);
                 Assert.Equal(new[] { "1", "10", "100", "2" }, new[] { vm.SelectedCatg.aid, vm.SelectedSubCatg.aid, vm.SelectedChildCatg.aid, vm.LiKarSelectedItem.Aid });
                 Assert.NotNull(vm.ImagePath);
+                app.Pick("Sub Category", "Shoes");
+                app.Pick("Child Category", "Sneakers");
+                app.Pick("Sub Category", "Shirts");
+                app.Pick("Child Category", "Women's shirts");
                 app.Type("အမည်", "Red shirt XL");
                 app.Click("Save");
                 app.WaitFor("[alert] Success!");
                 app.WaitForPage<Views.MyPosts>();
-                Assert.Equal("Red shirt XL", app.Market.Store.ItemsOfShop(Phone).Single().name);
+                var item = app.Market.Store.ItemsOfShop(Phone).Single();
+                Assert.Equal(new[] { "Red shirt XL", "Women's shirts" }, new[] { item.name, item.childcategory_name });
+
+                // Edited while the categories are still loading, they are fetched more than once;
+                // one copy stays.
+                AppSession.WaitUntil(() => list.ItemList.Count == 1);
+                AppSession.OnMain(() => DBController.CatgList.Clear());
+                Swipe(app, list.ItemList[0], 1);
+                app.WaitForPage<Views.AddAds>();
+                AppSession.WaitUntil(() => DBController.CatgList.Count >= 3);
+                Thread.Sleep(500);
+                Assert.Equal(3, DBController.CatgList.Count);
             }
         }
 

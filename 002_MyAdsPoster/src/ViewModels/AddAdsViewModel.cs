@@ -167,6 +167,7 @@ namespace MyAdsPoster.ViewModels
                 // reads Sub.aid.
                 if (_SelectedSubCatg != PreviousSubCatg)
                 {
+                    PreviousSubCatg = _SelectedSubCatg;
                     if(_SelectedSubCatg !=null)
                         GetChildCatgList(_SelectedSubCatg);
                 }
@@ -453,13 +454,14 @@ namespace MyAdsPoster.ViewModels
         }
 
         /// <summary>
-        /// The shared list is cleared before the await, so readers see it empty until the server
-        /// reply arrives. The SQLite copy is written only after the list is refilled.
+        /// The shared list is cleared only when the server reply arrives, so two fetches that
+        /// overlap leave one copy of each row. The SQLite copy is written after the list is
+        /// refilled.
         /// </summary>
         private async void GetCatgList()
         {
-            DBController.CatgList.Clear();
             DataTable catg = await DBServices.Api_DtTable(DBController.UriGetAllItemCategory);
+            DBController.CatgList.Clear();
             foreach (DataRow data in catg.Rows)
             {
                 DBController.CatgList.Add(new Catg () { aid = data[0].ToString(),name = data[1].ToString() });
@@ -470,8 +472,8 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetAllSubCatgList()
         {
-            DBController.SubCatgList.Clear();
             DataTable catg = await DBServices.Api_DtTable(DBController.UriGetAllSubCategory);
+            DBController.SubCatgList.Clear();
             foreach (DataRow data in catg.Rows)
             {
                 DBController.SubCatgList.Add(new SubCatg() { aid = data[0].ToString(), name = data[1].ToString(),category_id = data[2].ToString() });
@@ -482,8 +484,8 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetAllChildCatgList()
         {
-            DBController.ChildCatgList.Clear();
             DataTable catg = await DBServices.Api_DtTable(DBController.UriGetAllChildCategory);
+            DBController.ChildCatgList.Clear();
             foreach (DataRow data in catg.Rows)
             {
                 DBController.ChildCatgList.Add(new ChildCatg() { aid = data[0].ToString(), name = data[1].ToString(),subcategory_id =data[2].ToString() });
@@ -494,8 +496,8 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetAllLiKarList()
         {
-            DBController.LiKarList.Clear();
             DataTable catg = await DBServices.Api_DtTable(DBController.UriGetAllItemType);
+            DBController.LiKarList.Clear();
             foreach (DataRow data in catg.Rows)
             {
                 DBController.LiKarList.Add(new LiKarObj() { Aid = data[0].ToString(), Type = data[1].ToString() });

@@ -85,10 +85,10 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetCatgList()
         {
-            // Clearing before the fetch leaves the shared list empty until the API answers. Column
-            // order from the API is assumed to be id, name.
-            DBController.CatgList.Clear();
+            // The shared list is cleared only when the API answers, so fetches that overlap leave
+            // one copy of each row. Column order from the API is assumed to be id, name.
             DataTable dt = await DBServices.Api_DtTable(DBController.UriGetAllItemCategory);
+            DBController.CatgList.Clear();
             foreach (DataRow row in dt.Rows)
             {
                 DBController.CatgList.Add(new Catg { aid = row[0].ToString(), name = row[1].ToString() });
@@ -99,8 +99,8 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetAllSubCatgList()
         {
-            DBController.SubCatgList.Clear();
             DataTable dt = await DBServices.Api_DtTable(DBController.UriGetAllSubCategory);
+            DBController.SubCatgList.Clear();
             foreach (DataRow row in dt.Rows)
             {
                 DBController.SubCatgList.Add(new SubCatg { aid = row[0].ToString(), name = row[1].ToString(), category_id = row[2].ToString() });
@@ -110,8 +110,8 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetAllChildCatgList()
         {
-            DBController.ChildCatgList.Clear();
             DataTable dt = await DBServices.Api_DtTable(DBController.UriGetAllChildCategory);
+            DBController.ChildCatgList.Clear();
             foreach (DataRow row in dt.Rows)
             {
                 DBController.ChildCatgList.Add(new ChildCatg { aid = row[0].ToString(), name = row[1].ToString(), subcategory_id = row[2].ToString() });
@@ -121,8 +121,8 @@ namespace MyAdsPoster.ViewModels
 
         private async void GetAllLiKarList()
         {
-            DBController.LiKarList.Clear();
             DataTable dt = await DBServices.Api_DtTable(DBController.UriGetAllItemType);
+            DBController.LiKarList.Clear();
             foreach (DataRow row in dt.Rows)
             {
                 DBController.LiKarList.Add(new LiKarObj { Aid = row[0].ToString(), Type = row[1].ToString() });
