@@ -175,7 +175,7 @@ namespace MyAdsPoster.Tests
             {
                 app.SeedShop(Phone, "secret1");
                 var vm = (MainPageViewModel)app.LogInHome(Phone, "secret1").BindingContext;
-                AppSession.WaitUntil(() => vm.ExpDate != null);
+                AppSession.WaitUntil(() => vm.ExpDate != null && vm.AdsStringColor != null);
                 Assert.Equal("Post your ads for free this month!", vm.AdsString);
                 Assert.Equal("#FF6600", vm.AdsStringColor);
                 Assert.Equal("0 / 20", vm.PackageSize);

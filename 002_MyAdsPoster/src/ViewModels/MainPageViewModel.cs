@@ -42,27 +42,27 @@ namespace MyAdsPoster.ViewModels
         DBServices dbs = new DBServices();
         public MainPageViewModel()
         {
-            // GetData is async void and is not awaited, so the two lines below read
-            // DBController.excellentDatas before the new settings arrive. Indexes 11 and 12 must
-            // already exist in that list, or the constructor throws.
+            // GetData is async void and is not awaited, so the page is built before the settings
+            // arrive. Indexes 11 and 12 of the settings must exist, or GetData throws.
             GetData();
-
-            AdsString = DBController.excellentDatas[11].value.ToString();
-            AdsStringColor = DBController.excellentDatas[12].value.ToString();
         }
 
         private async void GetData()
         {
             await GetExDataFromAPI();
+
+            AdsString = DBController.excellentDatas[11].value.ToString();
+            AdsStringColor = DBController.excellentDatas[12].value.ToString();
         }
 
         private async Task GetExDataFromAPI()
         {
             try
             {
-                // A failed call leaves the previous excellentDatas unchanged and only shows the
+                // The request runs on a worker thread, so the UI does not wait for the server. A
+                // failed call leaves the previous excellentDatas unchanged and only shows the
                 // exception message in an alert.
-                DBController.excellentDatas = DBServices.Api_GetObj<ApiCallExcellentData>(DBController.UriGetAllSettings).result;
+                DBController.excellentDatas = (await Task.Run(() => DBServices.Api_GetObj<ApiCallExcellentData>(DBController.UriGetAllSettings))).result;
             }
             catch (Exception e)
             {
