@@ -60,8 +60,9 @@ namespace MyAdsPoster.Controllers
             
         }
         /// <summary>
-        /// Instance field shared by the fetch methods below, so concurrent calls on one instance
-        /// overwrite each other's result.
+        /// Instance field shared by Api_DtTableN and Api_DtView, so concurrent calls on one
+        /// instance overwrite each other's result. Api_DtTable2 runs on pool threads and keeps its
+        /// own.
         /// </summary>
         ApiCallobj co = new ApiCallobj();
         public DataTable Api_DtTableN(string part)
@@ -117,7 +118,7 @@ namespace MyAdsPoster.Controllers
 
         public static Task<RestResponse> Api_DtTable1(string part)
         {
-            // Runs the blocking Get on a pool thread; the alert is then raised off the UI thread.
+            // Runs the blocking Get on a pool thread; the alert is handed to the UI thread.
             return Task.Run(() =>
             {
                 RestResponse dt = new RestResponse();
@@ -131,7 +132,7 @@ namespace MyAdsPoster.Controllers
                 }
                 catch(Exception e)
                 {
-                    Application.Current.MainPage.DisplayAlert("Warning!", e.Message, "OK");
+                    Device.BeginInvokeOnMainThread(() => Application.Current.MainPage.DisplayAlert("Warning!", e.Message, "OK"));
                     return dt;
                 }
                 
@@ -156,12 +157,12 @@ namespace MyAdsPoster.Controllers
                         WebClient client = new WebClient();
                         var bytes = client.DownloadData(requestURI);
                         string result = Encoding.UTF8.GetString(bytes);
-                        co = JsonConvert.DeserializeObject<ApiCallobj>(result);
+                        ApiCallobj co = JsonConvert.DeserializeObject<ApiCallobj>(result);
                         dt = co.result;
                     }
                     catch (Exception e)
                     {
-                        Application.Current.MainPage.DisplayAlert("Warning!", e.Message, "OK");
+                        Device.BeginInvokeOnMainThread(() => Application.Current.MainPage.DisplayAlert("Warning!", e.Message, "OK"));
                     }
                 }
                 return dt;

@@ -217,8 +217,8 @@ namespace MyAdsPoster.ViewModels
                                 // request is built from it.
                                 DBController.RegKey = lg.rkey;
                                 await Application.Current.MainPage.Navigation.PushAsync(new MainPage());
-                                // GetInfo runs on a worker thread, so a failure alert raised there
-                                // does not come from the UI thread.
+                                // GetInfo runs on a worker thread and hands a failure alert to the
+                                // UI thread.
                                 await Task.Run(GetInfo);
                                 IsLoading = false;
                             }
@@ -309,7 +309,7 @@ namespace MyAdsPoster.ViewModels
             }
             catch (Exception ex)
             {
-                await App.Current.MainPage.DisplayAlert("Warning!", ex.Message, "OK");
+                await Device.InvokeOnMainThreadAsync(() => App.Current.MainPage.DisplayAlert("Warning!", ex.Message, "OK"));
             }
 
         }
