@@ -321,7 +321,7 @@ namespace MyAdsPoster.ViewModels
                 return new Command(() =>
                 {
                     ControlFuncs.PlayAudio();
-                    Application.Current.MainPage.Navigation.PushAsync(new MainPage());
+                    PopupNavigation.Instance.PushAsync(new ChangePwd(), true);
                 });
             }
         }
