@@ -31,8 +31,12 @@ namespace MyAdsPoster.Controllers
             player.Load("beep.mp3");
             player.Play();
         }
+        /// <summary>
+        /// Reads the stream to its end and closes it.
+        /// </summary>
         public static byte[] ConvertStreamtoBytes(Stream input)
         {
+            using (input)
             using (var ms = new System.IO.MemoryStream())
             {
                 input.CopyTo(ms);
@@ -103,7 +107,7 @@ namespace MyAdsPoster.Controllers
 
         /// <summary>
         /// Formats the time since dt as English text, with span measured against local time, so dt
-        /// should be local too.
+        /// should be local too. Counts are whole units passed, so 59.7 minutes is "59 minutes ago".
         /// </summary>
         public static string GetPeriod(DateTime dt)
         {
@@ -112,27 +116,27 @@ namespace MyAdsPoster.Controllers
             // seconds ago".
             TimeSpan span = DateTime.Now - dt;
             if (span.TotalSeconds < 60)
-                time = Convert.ToInt32(span.TotalSeconds).ToString() + " seconds ago" ;
+                time = ((int)span.TotalSeconds).ToString() + " seconds ago" ;
             else if (span.TotalSeconds >= 60 && span.TotalSeconds < 120)
                 time = " 1 minute ago";
             else if (span.TotalMinutes < 60)
-                time = Convert.ToInt32(span.TotalMinutes).ToString() + " minutes ago";
+                time = ((int)span.TotalMinutes).ToString() + " minutes ago";
             else if (span.TotalMinutes >= 60 && span.TotalMinutes < 120)
                 time = " 1 hour ago";
             else if (span.TotalHours < 24)
-                time = Convert.ToInt32(span.TotalHours).ToString() + " hours ago";
+                time = ((int)span.TotalHours).ToString() + " hours ago";
             else if (span.TotalHours >= 24 && span.TotalHours < 48)
                 time = " 1 day ago";
             else if (span.TotalDays < 7)
-                time = Convert.ToInt32(span.TotalDays).ToString() + " days ago";
+                time = ((int)span.TotalDays).ToString() + " days ago";
             else if (span.TotalDays >= 7 && span.TotalDays < 14)
                 time = "1 week ago";
             else if (span.TotalDays >= 14 && span.TotalDays < 28)
-                time = Convert.ToInt32(span.TotalDays / 7).ToString() + " weeks ago";
+                time = ((int)(span.TotalDays / 7)).ToString() + " weeks ago";
             else if (span.TotalDays >= 28 && span.TotalDays < 60)
                 time = "1 month ago";
             else if (span.TotalDays >= 60 && span.TotalDays < 365)
-                time = Convert.ToInt32(span.TotalDays / 30).ToString() + " months ago";
+                time = ((int)(span.TotalDays / 30)).ToString() + " months ago";
             else if (span.TotalDays >= 365 && span.TotalDays < 425)
                 time = "a year ago";
             else if (span.TotalDays >= 425)

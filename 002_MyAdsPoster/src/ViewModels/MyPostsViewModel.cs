@@ -133,9 +133,7 @@ namespace MyAdsPoster.ViewModels
 
         private void OnItemDropped(ForShopItemList item)
         {
-            // First throws if no item is flagged as dragged, so the null check below never sees a
-            // null here.
-            ForShopItemList itemBeingDragged = _ItemList.First(i => i.IsBeingDragged);
+            ForShopItemList itemBeingDragged = _ItemList.FirstOrDefault(i => i.IsBeingDragged);
             ForShopItemList itemUnderDraggedItem = item;
 
             if (itemBeingDragged == null || itemUnderDraggedItem == null || itemBeingDragged == itemUnderDraggedItem)
@@ -156,7 +154,8 @@ namespace MyAdsPoster.ViewModels
             ItemSortObj result = DBServices.Api_GetObj<ItemSortObj>(DBController.UriSortItemPosition(DBController.RegKey, itemBeingDragged.AID, (indexUnderDraggedItem + 1).ToString()));
 
             // Status "0" means success. On success the list is rebuilt with copies so that
-            // CountNumber shows the new 1-based order.
+            // CountNumber shows the new 1-based order; otherwise the server's order is loaded
+            // again.
             if (result.status == "0")
             {
                 ObservableCollection<ForShopItemList> newItems = new ObservableCollection<ForShopItemList>();
@@ -166,6 +165,10 @@ namespace MyAdsPoster.ViewModels
                 }
                 ItemList.Clear();
                 ItemList = newItems;
+            }
+            else
+            {
+                LoadAds();
             }
         }
 
@@ -534,11 +537,14 @@ namespace MyAdsPoster.ViewModels
         private async void DeleteAds(ForShopItemList obj)
         {
             Response response = await DBServices.Insert(obj, DBController.UriDeleteItemById(obj.AID));
-            // Only success gets feedback. Any other status is silently ignored.
             if (response.Status == "0")
             {
                 await Application.Current.MainPage.DisplayAlert("Success!", "Item successfully Deleted!!", "OK");
                 LoadAds();
+            }
+            else
+            {
+                await Application.Current.MainPage.DisplayAlert("Error!", response.Message, "OK");
             }
         }
 

@@ -24,13 +24,16 @@ namespace MyAdsPoster.Views
 
         async void Button_Clicked(object sender, EventArgs e)
         {
-            await CaptureScreenshot();
-            await Application.Current.MainPage.DisplayAlert("Screenshot Success!!", "Please check the screenshot in the gallery and send it to Bluepeak Helpdesk!", "OK");
+            if (await CaptureScreenshot())
+                await Application.Current.MainPage.DisplayAlert("Screenshot Success!!", "Please check the screenshot in the gallery and send it to Bluepeak Helpdesk!", "OK");
             await PopupNavigation.Instance.PopAsync(true);
 
         }
 
-        async Task CaptureScreenshot()
+        /// <summary>
+        /// True once the screenshot is saved in the gallery.
+        /// </summary>
+        async Task<bool> CaptureScreenshot()
         {
             // Where capture is unsupported this returns without saving.
             if (Screenshot.IsCaptureSupported)
@@ -40,15 +43,17 @@ namespace MyAdsPoster.Views
                 var screenshot = await Screenshot.CaptureAsync();
                 var stream = await screenshot.OpenReadAsync();
                 var status = await Permissions.RequestAsync<SaveMediaPermission>();
-                // If permission is refused nothing is saved, yet the caller still reports success
-                // and closes the popup.
+                // If permission is refused nothing is saved, and the caller closes the popup
+                // without reporting success.
                 if (status != PermissionStatus.Granted)
                 {
-                    return;
+                    return false;
                 }
 
                 await MediaGallery.SaveAsync(MediaFileType.Image, stream, "ESellerScreenShot.png");
+                return true;
             }
+            return false;
         }
     }
 }
