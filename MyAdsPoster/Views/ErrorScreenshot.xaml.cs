@@ -1,15 +1,15 @@
+using MyAdsPoster.Controllers;
+using NativeMedia;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
 namespace MyAdsPoster.Views
 {
-    using System.Threading.Tasks;
-    using global::Xamarin.Forms;
-    using global::Rg.Plugins.Popup.Pages;
-    using global::Rg.Plugins.Popup.Services;
-    using global::Xamarin.Forms.Xaml;
-    using global::Xamarin.Essentials;
-    using global::NativeMedia;
-    using global::MyAdsPoster.Controllers;
-    using System;
-
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ErrorScreenshot : PopupPage
     {
