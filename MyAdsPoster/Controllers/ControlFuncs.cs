@@ -54,11 +54,7 @@ namespace MyAdsPoster.Controllers
             {
                 string uri = DBController.Host + "/" + path;
                 WebClient client = new WebClient();
-                var bytes = client.DownloadData(uri);
-                // The downloaded bytes are copied once more through a stream, giving an array of
-                // the same content.
-                var bytesimg = ConvertStreamtoBytes(new MemoryStream(bytes));
-                return bytesimg;
+                return client.DownloadData(uri);
             }
             catch (Exception e)
             {

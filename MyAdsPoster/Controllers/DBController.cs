@@ -113,16 +113,16 @@ namespace MyAdsPoster.Controllers
         /// </summary>
         public static string ReturnColumns(System.Data.DataTable dt)
         {
-            string var = "";
+            string columns = "";
             for (var i = 0; i < dt.Columns.Count; i++)
             {
-                var += dt.Columns[i].ToString();
+                columns += dt.Columns[i].ToString();
                 if (i < dt.Columns.Count - 1)
                 {
-                    var += ",";
+                    columns += ",";
                 }
         }
-            return var;
+            return columns;
         }
 
         public static string UriDeactivateShop(string rkey)

@@ -23,5 +23,5 @@ namespace MyAdsPoster.Controllers
                 return image.Encode(SKEncodedImageFormat.Png, 100).ToArray();
             }
         }
-    };
+    }
 }

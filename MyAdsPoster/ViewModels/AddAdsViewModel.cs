@@ -4,7 +4,6 @@ using MyAdsPoster.Views;
 using System;
 using System.Collections.ObjectModel;
 using System.Data;
-using System.IO;
 using System.Net;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -296,19 +295,19 @@ namespace MyAdsPoster.ViewModels
                         }
                     }
                     GetChildCatgList(SelectedSubCatg);
-                    for (int by = 0; by < ChildCatgList.Count; by++)
+                    for (int i = 0; i < ChildCatgList.Count; i++)
                     {
-                        if (ChildCatgList[by].aid == _SelectedRow.childcategory_id)
+                        if (ChildCatgList[i].aid == _SelectedRow.childcategory_id)
                         {
-                            SelectedChildCatg = ChildCatgList[by];
+                            SelectedChildCatg = ChildCatgList[i];
                             break;
                         }
                     }
-                    for (int co = 0; co < LiKarList.Count; co++)
+                    for (int i = 0; i < LiKarList.Count; i++)
                     {
-                        if (LiKarList[co].Aid == _SelectedRow.type_id)
+                        if (LiKarList[i].Aid == _SelectedRow.type_id)
                         {
-                            LiKarSelectedItem = LiKarList[co];
+                            LiKarSelectedItem = LiKarList[i];
                             break;
                         }
                     }
@@ -320,8 +319,7 @@ namespace MyAdsPoster.ViewModels
                         // finishes.
                         string imgfilename = DBController.Host + "/" + _SelectedRow.img;
                         WebClient client = new WebClient();
-                        Stream streamval = new MemoryStream(client.DownloadData(imgfilename));
-                        ImagePath = ControlFuncs.ConvertStreamtoBytes(streamval);
+                        ImagePath = client.DownloadData(imgfilename);
                         // Hides the cover placeholder once an image is present.
                         CoverImgVisible = false;
                     }                 
@@ -404,24 +402,12 @@ namespace MyAdsPoster.ViewModels
                 NormalPost = !QuickPost;
             }
 
-            // The new collections below are replaced at once by the shared DBController instances.
-            // Items that later fetches add to those shared lists therefore show up in the bound
-            // view.
-            CatgList = new ObservableCollection<Catg>();
+            // The category and type lists are the shared DBController instances, so items that
+            // later fetches add to those shared lists show up in the bound view.
+            CatgList = DBController.CatgList;
             SubCatgList = new ObservableCollection<SubCatg>();
             ChildCatgList = new ObservableCollection<ChildCatg>();
-            LiKarList = new ObservableCollection<LiKarObj>();
-            if (CatgList.Count == 0)
-            {
-                CatgList.Clear();
-                CatgList = DBController.CatgList;
-            }
-
-            if (LiKarList.Count == 0)
-            {
-                LiKarList.Clear();
-                LiKarList = DBController.LiKarList;
-            }
+            LiKarList = DBController.LiKarList;
 
 
             // New view models start in insert mode. A caller that edits an existing ad must change
@@ -434,7 +420,7 @@ namespace MyAdsPoster.ViewModels
             // argument is ignored.
             MessagingCenter.Subscribe<object, string>(this, "OnDescAdded", (sender, arg) => {
                 if (arg !=null)
-                    txtDesc = arg.ToString();
+                    txtDesc = arg;
             });
 
             CoverImgVisible = true;

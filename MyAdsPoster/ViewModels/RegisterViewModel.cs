@@ -61,8 +61,7 @@ namespace MyAdsPoster.ViewModels
         private async void GetTownShipList(DivisionObj divSelectedItem)
         {
             ObservableCollection<TownshipObj> townships = TSList = new ObservableCollection<TownshipObj>();
-            DataTable dt = new DataTable();
-            dt = await DBServices.Api_DtTable(DBController.UriGetTownshipByDivision(divSelectedItem.Aid));
+            DataTable dt = await DBServices.Api_DtTable(DBController.UriGetTownshipByDivision(divSelectedItem.Aid));
             // Sorting the DefaultView rather than the rows gives an alphabetical township list;
             // column 0 is the id and column 1 the name.
             dt.DefaultView.Sort = "Name asc";
@@ -102,13 +101,10 @@ namespace MyAdsPoster.ViewModels
                 GetLiKarList();
                 GetDivList();
             }
-            ShopSubCatgList = new ObservableCollection<SubCatg>();
             // Binds to the shared DBController collection itself, so items added later by the
             // loaders still reach the page.
             ShopSubCatgList =DBController.ShopSubCatgList;
-            LiKarList = new ObservableCollection<LiKarObj>();
             LiKarList =DBController.ShopLiKarList;
-            DivList = new ObservableCollection<DivisionObj>();
             DivList =DBController.DivisionList;
             BtnRegEnable = true;
             CoverImgVisible = true;
@@ -163,8 +159,7 @@ namespace MyAdsPoster.ViewModels
         private async void GetShopSubCatg()
         {
             DBController.ShopSubCatgList.Clear();
-            DataTable dt = new DataTable();
-            dt = await DBServices.Api_DtTable(DBController.UriGetAllShopSubCategory);
+            DataTable dt = await DBServices.Api_DtTable(DBController.UriGetAllShopSubCategory);
             foreach (DataRow item in dt.Rows)
             {
                 DBController.ShopSubCatgList.Add(new SubCatg()
@@ -172,14 +167,13 @@ namespace MyAdsPoster.ViewModels
                     aid = item[0].ToString(),
                     name = item[1].ToString(),
                     category_id = item[2].ToString()
-                }); ;
+                });
             }
         }
         private async void GetLiKarList()
         {
             DBController.ShopLiKarList.Clear();
-            DataTable dt = new DataTable();
-            dt = await DBServices.Api_DtTable(DBController.UriGetAllShopType);
+            DataTable dt = await DBServices.Api_DtTable(DBController.UriGetAllShopType);
             foreach (DataRow item in dt.Rows)
             {
                 DBController.ShopLiKarList.Add(new LiKarObj
@@ -263,7 +257,7 @@ namespace MyAdsPoster.ViewModels
                 Response response = await DBServices.Insert(null, DBController.UriCheckShopRegisterOrNot(ShopPhone));
                 // Status "1" means the phone is already registered; a missing status is treated
                 // the same way.
-                if (response.Status==null||response.Status.ToString() == "1")
+                if (response.Status==null||response.Status == "1")
                 {
                     await Application.Current.MainPage.DisplayAlert("Error!", response.Message, "OK");
                     BtnRegEnable = true;

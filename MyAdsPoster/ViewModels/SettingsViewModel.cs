@@ -67,15 +67,14 @@ namespace MyAdsPoster.ViewModels
         });
         public Command CheckForUpdateCommand => new Command(async () =>
         {
-            await Launcher.OpenAsync($"https://play.google.com/store/apps/details?id={"com.excellent.eseller"}");
+            await Launcher.OpenAsync("https://play.google.com/store/apps/details?id=com.excellent.eseller");
         });
         private async Task GetExDataFromAPI()
         {
             try
             {
-                ApiCallExcellentData data = new ApiCallExcellentData();
                 // Api_GetObj is called without await, so it runs synchronously on the caller.
-                data = DBServices.Api_GetObj<ApiCallExcellentData>(DBController.UriGetAllSettings);
+                ApiCallExcellentData data = DBServices.Api_GetObj<ApiCallExcellentData>(DBController.UriGetAllSettings);
                 DBController.excellentDatas = data.result;
             }
             catch (Exception ex)
