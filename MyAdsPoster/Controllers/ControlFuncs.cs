@@ -156,8 +156,6 @@ namespace MyAdsPoster.Controllers
             var previousBuild = VersionTracking.PreviousBuild;
             var firstInstalledVersion = VersionTracking.FirstInstalledVersion;
             var firstInstalledBuild = VersionTracking.FirstInstalledBuild;
-            // Read but not placed in the returned array.
-            var versionHistory = VersionTracking.VersionHistory;
 
             string[] mydata = new string[] { isFirstLaunchEver.ToString(),
                 isFirstLaunchCurrentVersion.ToString(),

@@ -88,7 +88,7 @@ namespace MyAdsPoster.ViewModels
                         Response result = await DBServices.Insert(new Pwd { old_password = OldPassword, new_password = NewPassword }, DBController.UriChangePwd(DBController.RegKey));
                         if (result.Status == "0")
                         {
-                            var otp = await Application.Current.MainPage.DisplayPromptAsync("Enter OTP Here!", null, "Send", "Cancel", null, -1, Keyboard.Numeric, "");
+                            var otp = await Application.Current.MainPage.DisplayPromptAsync("Enter OTP Here!", null, "Send", "Cancel", keyboard: Keyboard.Numeric, initialValue: "");
                             // Cancel returns null, so nothing is sent and the popup stays open.
                             if (otp != null)
                             {

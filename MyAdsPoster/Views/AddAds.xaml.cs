@@ -25,7 +25,6 @@ namespace MyAdsPoster.Views
 
         void OnMainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
         {
-            _ = e.DisplayInfo.Orientation;
         }
     }
 }

@@ -142,7 +142,6 @@ namespace Xamarin.Essentials
         public static string PreviousBuild => null;
         public static string FirstInstalledVersion => CurrentVersion;
         public static string FirstInstalledBuild => CurrentBuild;
-        public static IEnumerable<string> VersionHistory => new[] { CurrentVersion };
     }
 
     public enum BrowserLaunchMode { SystemPreferred, External }
