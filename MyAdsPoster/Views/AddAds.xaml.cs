@@ -1,5 +1,4 @@
 using MyAdsPoster.ViewModels;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,8 +10,6 @@ namespace MyAdsPoster.Views
         public AddAds()
         {
             InitializeComponent();
-
-            DeviceDisplay.MainDisplayInfoChanged += OnMainDisplayInfoChanged;
         }
 
         protected override void OnDisappearing()
@@ -21,10 +18,6 @@ namespace MyAdsPoster.Views
             // Sent whenever this page disappears, including when another page covers it, so
             // "OnPost" subscribers may refresh posts without anything having been saved.
             MessagingCenter.Send((App)Application.Current, "OnPost");
-        }
-
-        void OnMainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
-        {
         }
     }
 }
